@@ -1,0 +1,39 @@
+using UnityEngine;
+using SelbeRio.Events;
+using UnityEngine.UI;
+
+namespace SelbeRio.Interface
+{
+	public class InterfaceButton : MonoBehaviour
+	{
+
+
+		public Texture2D handCursor;
+
+		public Sprite normalState;
+		
+		public Sprite overState;
+		
+		[System.NonSerialized]
+		private MouseEventSystem mEventSystem;
+		
+		protected void Awake()
+		{
+			if(this.gameObject.GetComponent<Image>() == null)
+			{
+
+				mEventSystem = this.gameObject.GetOrAddComponent<MouseEventSystem>();
+ 
+				MouseEventProccessor.Instance.captureMouseMouveEvents = true;
+				
+				mEventSystem.MouseEvent += HandleMouseEvent;
+			}
+		}
+		
+		private void HandleMouseEvent(GameObject target, MouseEventType type)
+		{
+		
+		}
+	}
+
+}
