@@ -97,7 +97,7 @@ public class ShapeMatcher : MainGameScript
         }
     }
     
-    void generateShape(uint shapeIndex)
+    void generateShape(int shapeIndex)
     {
         ObjectSequence shape = Instantiate(shapePrefab);
         shape.setCurrentChildIndex(shapeIndex);

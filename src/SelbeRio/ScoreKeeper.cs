@@ -93,7 +93,7 @@ namespace SelbeRio
 
 
 				public float[] getScoresForCap (int cap,int expected) {
-					return getScoresStartingWith ("cap" + cap, expected);
+					return getScoresStartingWith ("cap" + cap + "game", expected);
 				}
 
 				public float[] getScoresStartingWith(string startWith,int expectedCount){

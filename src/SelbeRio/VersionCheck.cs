@@ -209,10 +209,10 @@ namespace SelbeRio
 							{
 								using (System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream()))
 								{
-									// At most 80 characters are read. Unread slots stay '\0' and
-									// are still appended to the result.
+									// At most 80 characters are read, and only those read are
+									// appended to the result.
 									char[] cs = new char[80]; //max size of version number
-									sr.Read(cs, 0, cs.Length);
+									System.Array.Resize(ref cs, sr.Read(cs, 0, cs.Length));
 
 									foreach (char ch in cs)
 									{

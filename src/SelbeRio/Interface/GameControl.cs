@@ -5,7 +5,6 @@ using SelbeRio.Interface;
 using UnityEngine;
 using SelbeRio.Events;
 using SelbeRio.Sound;
-using SelbeRio.Interface.MenuFunctions;
 
 namespace SelbeRio.Interface {
 	public class GameControl : MonoBehaviour

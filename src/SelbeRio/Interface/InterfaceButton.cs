@@ -32,7 +32,16 @@ namespace SelbeRio.Interface
 		
 		private void HandleMouseEvent(GameObject target, MouseEventType type)
 		{
-		
+			if (type == MouseEventType.ENTER)
+			{
+				GetComponent<SpriteRenderer>().sprite = overState;
+				Cursor.SetCursor(handCursor, Vector2.zero, CursorMode.Auto);
+			}
+			else if (type == MouseEventType.EXIT)
+			{
+				GetComponent<SpriteRenderer>().sprite = normalState;
+				Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+			}
 		}
 	}
 

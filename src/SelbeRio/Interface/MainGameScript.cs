@@ -32,6 +32,8 @@ namespace SelbeRio.Interface
             Analytics.CustomEvent(eventName, eventInfo);
 
             int targetCapIndex = ActionList.currentChapterIndex + 1;
+            GameControl.lastOutroCapIndex = targetCapIndex;
+            GameControl.lastOutroGameIndex = levelIndex;
             string fullLevelIndex = "c" + targetCapIndex + "o" + levelIndex;
             if (state == 1)
             {

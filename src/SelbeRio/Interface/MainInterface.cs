@@ -81,7 +81,7 @@ namespace SelbeRio.Interface
                 SoundManager.getInstance().getLayerByName("SFX").Volume = settings.sfxVolume;
             }
 
-            if (type == SettingsType.BACKGROUND_VOLUME)
+            if (type == SettingsType.VOICE_VOLUME)
             {
                 SoundManager.getInstance().getLayerByName("VOICE").Volume = settings.voiceVolume;
             }
@@ -143,6 +143,7 @@ namespace SelbeRio.Interface
             {
                 settingsButton.GetOrAddComponent<MouseEventSystem>().MouseEvent += this.settingsButtonClick;
                 settingsCanvas.ElementClosed += uiElementClosed;
+                settingsCanvas.ResolutionChangeRequested += resolutionChangeRequested;
             }
 
             if (cuprinsCanvas != null)

@@ -16,6 +16,8 @@ namespace SelbeRio.Interface
         {
             this.sManager = SoundManager.getInstance();
             this.sManager.getLayerByName("VOICE").Volume = SaveDataManager.getInstance().voiceVolume;
+            this.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += HandleMouseEvent;
+            MouseEventProccessor.Instance.captureMouseMouveEvents = true;
         }
 
         void HandleMouseEvent(GameObject target, MouseEventType eventType)

@@ -7,7 +7,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using SelbeRio.Data;
-using Activator;
+using static SelbeRio.Interface.DRM.Activator;
 using SelbeRio.Interface.DRM.Android;
 
 namespace SelbeRio.Interface.DRM

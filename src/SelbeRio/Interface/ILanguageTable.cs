@@ -1,0 +1,7 @@
+namespace SelbeRio.Interface
+{
+	public interface ILanguageTable
+	{
+		string getText(string label);
+	}
+}

@@ -1,0 +1,8 @@
+namespace SelbeRio.Sound
+{
+	/// <summary>The layers, by name.</summary>
+	public enum SoundType
+	{
+		BACKGROUND, SFX, VOICE
+	}
+}
