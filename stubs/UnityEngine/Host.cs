@@ -77,6 +77,18 @@ namespace UnityEngine
 			return g;
 		}
 
+		/// <summary>A child put under a prefab is part of that asset, not a scene object.</summary>
+		internal static void Unlist(GameObject g) { g.asset = true; objects.Remove(g); components.RemoveAll(c => c.gameObject == g); }
+
+		/// <summary>The live scene objects, hidden ones too, as the editor's hierarchy lists them.</summary>
+		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
+
+		/// <summary>A live scene object by name, a shown one first.</summary>
+		public static GameObject Find(string name)
+		{
+			return Objects.Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		}
+
 		public static void Run(float seconds)
 		{
 			for (float t = 0; t < seconds; t += frameTime) Frame();
@@ -121,7 +133,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			if (inFlight > 0) Thread.Sleep(1);
+			if (inFlight > 0) Thread.Sleep((int)(frameTime * 1000));
 			frame++;
 			Time.deltaTime = frameTime;
 			Time.time += frameTime;

@@ -158,6 +158,7 @@ namespace UnityEngine
 			if (parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = newParent;
 			if (newParent != null) newParent.children.Add(this);
+			if (newParent != null && newParent.gameObject.asset && !gameObject.asset) Host.Unlist(gameObject);
 			if (worldPositionStays) position = world;
 		}
 	}
