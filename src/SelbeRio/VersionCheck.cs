@@ -78,11 +78,11 @@ namespace SelbeRio
 					Thread versionCheckTask = new Thread (doCheckVersion);
 					// The download runs on a worker thread, so the request does not block the
 					// frame for up to its 4 s timeout. The result comes back through IsDone.
-					versionCheckTask.Start ();
-					// StartCoroutine runs WaitFor up to its first yield before returning. The
-					// callback is only read once IsDone is seen, so assign VersionCheckComplete
-					// right after construction.
+					// StartCoroutine runs WaitFor up to its first yield before returning, so it
+					// starts before the worker: a quick answer is not read before the caller has
+					// assigned VersionCheckComplete, right after construction.
 					parent.StartCoroutine (WaitFor ());
+					versionCheckTask.Start ();
 				}
 
 				/// <summary>

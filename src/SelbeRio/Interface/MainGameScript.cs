@@ -43,12 +43,11 @@ namespace SelbeRio.Interface
             {
                 fullLevelIndex += "b";
             }
-            MovieConfig.Create(fullLevelIndex + ".mp4", "Interface_Capitol",string.Empty, true, true, false, true);
-
             NavigationEventParams navParams = new NavigationEventParams(NavigationEventParams.EventType.START, NavigationEventParams.NavigationTargetType.MOVIE, string.Empty);
             NavigationEventSystem.getInstance().dispatchNavivigationStartEvent(navParams);  
         
             ActionList.currentChapter.ProccessAction();
+            MovieConfig.Create(fullLevelIndex + ".mp4", "Interface_Capitol",string.Empty, true, true, false, true);
          
         }
     }

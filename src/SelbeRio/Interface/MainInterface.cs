@@ -287,6 +287,8 @@ namespace SelbeRio.Interface
         {
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
+            // Another dialog opened meanwhile (the resolution question) keeps the menu waiting.
+            if (activeCanvas != null && activeCanvas.gameObject.activeSelf) yield break;
             MouseEventProccessor.Instance.captureEvents = true;
             activeCanvas = null;
 

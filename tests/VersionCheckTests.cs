@@ -1,0 +1,39 @@
+// Job 17: VersionCheck reads http://publisher.example/VERSIONS/<name> through http_proxy (the stand-in server).
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using SelbeRio.Interface.Standalone;
+using UnityEngine;
+using Xunit;
+
+public class VersionCheckTests : EngineTest
+{
+	List<VersionCheckState> Check(string version, string file)
+	{
+		MonoBehaviour parent = new GameObject("parent").AddComponent<MonoBehaviour>();
+		List<VersionCheckState> calls = new List<VersionCheckState>();
+		int main = Thread.CurrentThread.ManagedThreadId;
+		VersionCheck check = new VersionCheck(new System.Version(version), file, parent);
+		check.VersionCheckComplete += s => { Assert.Equal(main, Thread.CurrentThread.ManagedThreadId); calls.Add(s); };
+		// The worker's request runs in real time (4 s timeout), so wait in real time.
+		Assert.True(SpinWait.SpinUntil(() => { Host.Frame(); return calls.Count > 0; }, 10000), "no callback: " + VersionCheck.State + "\n" + Printed);
+		Host.Run(0.2f);
+		return calls;
+	}
+
+	[Fact]
+	public void ServerVersionNewerOrNot()
+	{
+		File.WriteAllText(Path.Combine(ServerFiles, "t4-version.txt"), "1.2.10.0\r\n");
+		Assert.Equal(new[] { VersionCheckState.NEWER_ON_SERVER }, Check("1.2.9.5", "t4-version.txt"));
+		Assert.Equal(new[] { VersionCheckState.OK }, Check("1.2.10.0", "t4-version.txt"));
+	}
+
+	[Fact]
+	public void MissingOrGarbageFileIsError()
+	{
+		File.WriteAllText(Path.Combine(ServerFiles, "t4-garbage.txt"), "<html>not a version</html>");
+		Assert.Equal(new[] { VersionCheckState.ERROR }, Check("1.0", "t4-missing.txt"));
+		Assert.Equal(new[] { VersionCheckState.ERROR }, Check("1.0", "t4-garbage.txt"));
+	}
+}
