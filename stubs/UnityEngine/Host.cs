@@ -25,8 +25,7 @@ namespace UnityEngine
 		static List<Component> components = new List<Component>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Object> pendingDestroy = new List<Object>();
-		static List<Timer> delayedDestroy = new List<Timer>();
-		static List<Object> delayedTargets = new List<Object>();
+		static List<(Object target, float due)> delayedDestroy = new List<(Object target, float due)>();
 		static List<Component> deferredAwake;
 		static string pendingScene;
 		static long frame;
@@ -41,7 +40,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.ToArray()) DestroyNow(g);
 			objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear();
-			pendingDestroy.Clear(); delayedDestroy.Clear(); delayedTargets.Clear();
+			pendingDestroy.Clear(); delayedDestroy.Clear();
 			pendingScene = null; activeScene = ""; frame = 0; Time.time = 0; keysDown.Clear(); pendingKeys.Clear();
 			Screen.Reset(); QualitySettings.level = 3; SceneManager.ClearListeners();
 			Assembly caller = Assembly.GetCallingAssembly();
@@ -151,8 +150,8 @@ namespace UnityEngine
 			}
 			StepCoroutines(false);
 			StepCoroutines(true);
-			foreach (Timer t in delayedDestroy.ToArray())
-				if (t.due <= Time.time) { int i = delayedDestroy.IndexOf(t); delayedDestroy.RemoveAt(i); pendingDestroy.Add(delayedTargets[i]); delayedTargets.RemoveAt(i); }
+			pendingDestroy.AddRange(delayedDestroy.Where(d => d.due <= Time.time).Select(d => d.target));
+			delayedDestroy.RemoveAll(d => d.due <= Time.time);
 			foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
 			pendingDestroy.Clear();
 			keysDown.Clear();
@@ -212,7 +211,7 @@ namespace UnityEngine
 		internal static void Destroy(Object obj, float t)
 		{
 			if (obj == null) return;
-			if (t > 0) { delayedDestroy.Add(new Timer { due = Time.time + t }); delayedTargets.Add(obj); }
+			if (t > 0) delayedDestroy.Add((obj, Time.time + t));
 			else pendingDestroy.Add(obj);
 		}
 
