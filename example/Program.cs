@@ -12,6 +12,9 @@ namespace Example {
 		public static void Main() {
 			Host.BuildScene = Scenes.Build;
 			SceneManager.LoadScene(Scenes.First);
+			Host.Frame();
+			// The version check answers from its own thread: wait for it in real time.
+			Host.RunUntil(() => SceneManager.GetActiveScene().name != Scenes.First, 10f, true);
 			Host.Run(1f);
 			string line;
 			while ((line = Console.ReadLine()) != null) {

@@ -52,6 +52,7 @@ public abstract class EngineTest : IDisposable
 	protected static void StartApp()
 	{
 		Load(Scenes.First);
+		Assert.True(Host.RunUntil(() => Scene != Scenes.First, 10f, true), "no answer to the version check");
 		Assert.True(RunUntilScene("Interface", 30f), "the app did not reach the menu: " + Scene);
 		Host.Run(0.5f);
 	}

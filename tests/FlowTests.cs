@@ -74,8 +74,9 @@ public class FlowTests : EngineTest
 	public void AppStartsWithStoredSettingsThroughLogoDownloaderAndDrm()
 	{
 		Store("{\"QualityLevel\":1,\"backgroundVolume\":0.25,\"sfxVolume\":0.5,\"voiceVolume\":0.75,\"playedIntro\":1}");
+		File.WriteAllText(Path.Combine(ServerFiles, "flowers.txt"), "2.0.0.0");
 		Load(Example.Scenes.First);
-		Assert.True(RunUntilScene("VideoPlayer", 1f));
+		Assert.True(Host.RunUntil(() => Scene == "VideoPlayer", 10f, true)); // the version check answers in real time
 		Assert.NotNull(Find("loadingScreen(Clone)")); // kept across the load, closed once it is done
 		Host.Frame();
 		Assert.Null(Find("loadingScreen(Clone)"));
@@ -83,7 +84,7 @@ public class FlowTests : EngineTest
 		Assert.Equal(1, QualitySettings.GetQualityLevel());
 		Assert.Equal(new[] { 0.25f, 0.5f, 0.75f }, new[] { Volume("BACKGROUND"), Volume("SFX"), Volume("VOICE") });
 		Assert.True(RunUntilScene("Interface", 30f));
-		InOrder("[scene] VideoPlayer", "[movie] play " + Application.streamingAssetsPath + "/logo.mp4", "[movie] end ",
+		InOrder("Server has newer version!", "[scene] VideoPlayer", "[movie] play " + Application.streamingAssetsPath + "/logo.mp4", "[movie] end ",
 			"[scene] VideoDownloader", "[scene] DRM", "[scene] Interface");
 		Assert.Equal(VideoDownloader.State.CHECKING, VideoDownloader.VideoState); // offline storage off: nothing fetched
 	}

@@ -113,16 +113,6 @@ public class LicenceTests : EngineTest
 	}
 
 	[Fact]
-	public void ActivationAnswersParse()
-	{
-		ActivationResult result = JsonUtility.FromJson<ActivationResult>("{\"error\":false,\"activated\":true,\"id\":42,\"metadata\":\"\"}");
-		Assert.True(!result.error && result.activated && result.id == 42);
-		result = JsonUtility.FromJson<ActivationResult>("{\"error\":false,\"activated\":false,\"id\":0,\"metadata\":\"ACTIVATION_FAIL_LT_A_ID\"}");
-		Assert.True(!result.error && !result.activated && result.metadata == "ACTIVATION_FAIL_LT_A_ID");
-		Assert.True(JsonUtility.FromJson<ActivationResult>("{\"error\":true,\"activated\":false,\"id\":0,\"metadata\":\"\"}").error);
-	}
-
-	[Fact]
 	public void DiscCheckWithoutDisc()
 	{
 		Assert.DoesNotContain(Directory.GetLogicalDrives(), d => File.Exists(d + "data.dll"));

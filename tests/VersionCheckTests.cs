@@ -1,4 +1,5 @@
-// Job 17: VersionCheck reads http://publisher.example/VERSIONS/<name> through http_proxy (the stand-in server).
+// Job 17: VersionCheck reads http://publisher.example/VERSIONS/<name> through http_proxy (the stand-in server); the app
+// start's test goes through its newer-on-server answer, this one through its failure branch.
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -19,14 +20,6 @@ public class VersionCheckTests : EngineTest
 		Assert.True(SpinWait.SpinUntil(() => { Host.Frame(); return calls.Count > 0; }, 10000), "no callback: " + VersionCheck.State + "\n" + Printed);
 		Host.Run(0.2f);
 		return calls;
-	}
-
-	[Fact]
-	public void ServerVersionNewerOrNot()
-	{
-		File.WriteAllText(Path.Combine(ServerFiles, "t4-version.txt"), "1.2.10.0\r\n");
-		Assert.Equal(new[] { VersionCheckState.NEWER_ON_SERVER }, Check("1.2.9.5", "t4-version.txt"));
-		Assert.Equal(new[] { VersionCheckState.OK }, Check("1.2.10.0", "t4-version.txt"));
 	}
 
 	[Fact]

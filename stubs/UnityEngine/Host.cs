@@ -93,12 +93,13 @@ namespace UnityEngine
 			for (float t = 0; t < seconds; t += frameTime) Frame();
 		}
 
-		public static bool RunUntil(Func<bool> condition, float maxSeconds)
+		/// <summary>Frames until the condition holds; in real time, as Unity's frames pass, where it waits for another thread.</summary>
+		public static bool RunUntil(Func<bool> condition, float maxSeconds, bool realTime = false)
 		{
 			for (float t = 0; t < maxSeconds && !condition(); t += frameTime)
 			{
 				Frame();
-				Thread.Sleep(1);
+				Thread.Sleep(realTime ? (int)(frameTime * 1000) : 1);
 			}
 			return condition();
 		}

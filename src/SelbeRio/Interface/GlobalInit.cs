@@ -43,7 +43,7 @@ namespace SelbeRio.Interface
 			
 			voiceLayer.Volume = SaveDataManager.getInstance().voiceVolume;
 
-			versionCheckDone(VersionCheckState.OK);
+			new VersionCheck(new System.Version(ProductConfig.getInstance().VERSION_STRING), ProductConfig.getInstance().VERSION_FILE_NAME, this).VersionCheckComplete = versionCheckDone;
 		}
 		
 		private void versionCheckDone(VersionCheckState state)
