@@ -11,10 +11,7 @@ namespace Example {
 	public static class Program {
 		public static void Main() {
 			Host.BuildScene = Scenes.Build;
-			SceneManager.LoadScene(Scenes.First);
-			Host.Frame();
-			// The version check answers from its own thread: wait for it in real time.
-			Host.RunUntil(() => SceneManager.GetActiveScene().name != Scenes.First, 10f, true);
+			Start();
 			Host.Run(1f);
 			string line;
 			while ((line = Console.ReadLine()) != null) {
@@ -26,6 +23,13 @@ namespace Example {
 				catch (Exception e) { Console.WriteLine("bad command: " + e.Message); }
 				Host.Run(0.2f);
 			}
+		}
+
+		/// <summary>Loads the first scene and waits for it to move on; the version check answers from its own thread, so in real time.</summary>
+		public static bool Start() {
+			SceneManager.LoadScene(Scenes.First);
+			Host.Frame();
+			return Host.RunUntil(() => SceneManager.GetActiveScene().name != Scenes.First, 10f, true);
 		}
 
 		static void Do(string[] w) {

@@ -51,8 +51,7 @@ public abstract class EngineTest : IDisposable
 	/// <summary>From the first scene to the main menu, as the app starts.</summary>
 	protected static void StartApp()
 	{
-		Load(Scenes.First);
-		Assert.True(Host.RunUntil(() => Scene != Scenes.First, 10f, true), "no answer to the version check");
+		Assert.True(Program.Start(), "no answer to the version check");
 		Assert.True(RunUntilScene("Interface", 30f), "the app did not reach the menu: " + Scene);
 		Host.Run(0.5f);
 	}

@@ -17,7 +17,7 @@ public class VersionCheckTests : EngineTest
 		VersionCheck check = new VersionCheck(new System.Version(version), file, parent);
 		check.VersionCheckComplete += s => { Assert.Equal(main, Thread.CurrentThread.ManagedThreadId); calls.Add(s); };
 		// The worker's request runs in real time (4 s timeout), so wait in real time.
-		Assert.True(SpinWait.SpinUntil(() => { Host.Frame(); return calls.Count > 0; }, 10000), "no callback: " + VersionCheck.State + "\n" + Printed);
+		Assert.True(Host.RunUntil(() => calls.Count > 0, 10f, true), "no callback: " + VersionCheck.State + "\n" + Printed);
 		Host.Run(0.2f);
 		return calls;
 	}
