@@ -117,9 +117,9 @@ namespace SelbeRio
 			/// </summary>
 			void Awake()
 			{		
-				// This object is kept across scene loads. The last ProductConfig to run Awake
-				// becomes the instance that getInstance returns.
-				DontDestroyOnLoad(this.gameObject);
+				// In play mode this object is kept across scene loads. The last ProductConfig to
+				// run Awake becomes the instance that getInstance returns.
+				if (Application.isPlaying) DontDestroyOnLoad(this.gameObject);
 				instance = this;
 				List<string> undef = new List<string> ();
 

@@ -10,6 +10,7 @@ namespace SelbeRio {
 			public float defaultDuration=1f;
 			public Vector3 defaultScaleAmount = new Vector3(0.1f,0.1f,0f);
 			private Tween pulsating;
+			private Coroutine pulseLoop;
 
 			void Awake() {
 				// The rest scale is captured once here. endPulsating always restores this value
@@ -19,11 +20,13 @@ namespace SelbeRio {
 
 			public void startPulsating(Vector3 scaleAmount,float duration) {
 				isShaking = true;
-				StartCoroutine(doScale(scaleAmount,duration));
+				if (pulseLoop != null) StopCoroutine(pulseLoop);
+				pulseLoop = StartCoroutine(doScale(scaleAmount,duration));
 			}
 			public void startPulsating(){
 				isShaking = true;
-				StartCoroutine(doScale(defaultScaleAmount,defaultDuration));
+				if (pulseLoop != null) StopCoroutine(pulseLoop);
+				pulseLoop = StartCoroutine(doScale(defaultScaleAmount,defaultDuration));
 			}
 
 			private IEnumerator doScale(Vector3 scaleAmount,float duration) {

@@ -36,6 +36,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool isMobilePlatform { get { return false; } }
+		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string persistentDataPath { get { return Folder("PersistentData"); } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
