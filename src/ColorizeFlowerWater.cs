@@ -179,7 +179,7 @@ public class ColorizeFlowerWater: MainGameScript
         yield return new WaitForSeconds(waitTime);
         // The flower first rises, then moves across to above the glass, then drops; the extra 0.01
         // s makes sure each tween has ended before the next reads the position.
-        Vector3 flowerAboveGlassPos = new Vector3((flowerInGlass.transform.position).x, (flower.transform.position).y, 0);
+        Vector3 flowerAboveGlassPos = new Vector3(flowerInGlass.transform.position.x, flower.transform.position.y, 0);
         float dTime = timeCalc.calcTime(flower.transform.position, flowerAboveGlassPos);
         flower.transform.DOMoveX(flowerAboveGlassPos.x, dTime).SetEase(Ease.Linear);
         yield return new WaitForSeconds(dTime + 0.01f);
@@ -268,7 +268,7 @@ public class ColorizeFlowerWater: MainGameScript
                 });
 
         clockMinute.DORotate(new Vector3(0, 0, -360f), minuteRotateSpeed, RotateMode.LocalAxisAdd)
-                .SetEase(Ease.Linear).SetLoops(12, LoopType.Restart).SetDelay(hourRotateSpeed); ;
+                .SetEase(Ease.Linear).SetLoops(12, LoopType.Restart).SetDelay(hourRotateSpeed);
 
 
         clockHour.DORotate(new Vector3(0, 0, -360f), hourRotateSpeed, RotateMode.LocalAxisAdd)

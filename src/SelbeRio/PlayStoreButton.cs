@@ -17,7 +17,7 @@ namespace SelbeRio
 			{
 				// GetOrAddComponent makes sure a MouseEventSystem exists, so the button works
 				// without one being added in the editor.
-				gameObject.GetOrAddComponent<MouseEventSystem> ().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate (playButtonPress);
+				gameObject.GetOrAddComponent<MouseEventSystem> ().MouseEvent += playButtonPress;
 			}
 
 			/// <summary>

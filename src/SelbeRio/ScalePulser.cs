@@ -34,9 +34,9 @@ namespace SelbeRio {
 					// One cycle grows to oldScale + scaleAmount and shrinks back, each half taking
 					// duration/2. With the defaults, a scale of (1,1,1) reaches (1.1,1.1,1) in 0.5
 					// s.
-					pulsating = base.gameObject.transform.DOScale(oldScale + scaleAmount,duration/2f).SetEase(Ease.Linear);
+					pulsating = this.gameObject.transform.DOScale(oldScale + scaleAmount,duration/2f).SetEase(Ease.Linear);
 					yield return new WaitForSeconds(duration/2f);
-					pulsating = base.gameObject.transform.DOScale(oldScale,duration/2f).SetEase(Ease.Linear);
+					pulsating = this.gameObject.transform.DOScale(oldScale,duration/2f).SetEase(Ease.Linear);
 					yield return new WaitForSeconds(duration/2f);
 				}
 			}

@@ -22,7 +22,7 @@ namespace SelbeRio
 			{
 				// This creates the MouseEventSystem when it is missing, so the click source need
 				// not be set up by hand.
-				gameObject.GetOrAddComponent<MouseEventSystem> ().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate (SiteButton_MouseEvent);
+				gameObject.GetOrAddComponent<MouseEventSystem> ().MouseEvent += SiteButton_MouseEvent;
 			}
 
 			/// <summary>
@@ -30,7 +30,7 @@ namespace SelbeRio
 			/// </summary>
 			/// <param name="target">Target gameobject. Not used.</param>
 			/// <param name="type">Type of mouse event.</param>
-			void SiteButton_MouseEvent (GameObject target, SelbeRio.Events.MouseEventType type)
+			void SiteButton_MouseEvent (GameObject target, MouseEventType type)
 			{
 				if (type == MouseEventType.MouseDown) {
 					// url holds the inspector value. The default in code applies only to newly

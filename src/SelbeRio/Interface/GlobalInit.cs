@@ -17,7 +17,7 @@ namespace SelbeRio.Interface
 		private void Awake()
 		{
 			FullscreenPlayer.isDebug = false;
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			StartCoroutine(DoGlobalInit());
 		}
 

@@ -25,11 +25,10 @@ namespace SelbeRio.Interface
             int levelIndex = int.Parse(SceneManager.GetActiveScene().name.Replace("cap", string.Empty).Split(new string[] { "game" }, System.StringSplitOptions.None)[1]);
 
             SoundManager.getInstance().StopAll();
-            string eventName = "gameOver";
             Dictionary<string, object> eventInfo = new Dictionary<string, object>();
             eventInfo.Add("game", SceneManager.GetActiveScene().name);
             eventInfo.Add("state", state);
-            Analytics.CustomEvent(eventName, eventInfo);
+            Analytics.CustomEvent("gameOver", eventInfo);
 
             int targetCapIndex = ActionList.currentChapterIndex + 1;
             GameControl.lastOutroCapIndex = targetCapIndex;
