@@ -1,4 +1,4 @@
-// Jobs 16 (scores) and 19 (texts), and the settings file they and the menu rest on.
+// Scores and texts, and the settings file they and the menu rest on.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;

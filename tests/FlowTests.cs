@@ -1,4 +1,4 @@
-// Jobs 1 (app start), 4 (autoplay / playlist), 11 (end of a game), 12 (leave a game) and 20 (playlist look-ups):
+// App start, autoplay through the playlist, the end of a game, leaving a game and playlist look-ups:
 // GlobalInit, Navigator, NavigationEventSystem, LoadingScreen, ActionList, FullscreenPlayer and VideoDownloader.
 using System;
 using System.Collections.Generic;

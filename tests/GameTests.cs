@@ -1,4 +1,4 @@
-// Jobs 8, 9, 10 (the three games of chapter 1), 13, 14, 15 (menu buttons, resources folder, names said aloud),
+// The three games of chapter 1, the menu buttons, the resources folder and the names said aloud,
 // and the rules they rest on: the Randomizer and the global mouse capture switch.
 using System;
 using System.IO;

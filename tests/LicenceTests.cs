@@ -1,4 +1,4 @@
-// Jobs 2, 6 and 18: the licence check at start, the buy box and the disc check. They stay in force: the billing
+// The licence check at start, the buy box and the disc check. They stay in force: the billing
 // stand-in is unpaid unless a test marks the item bought, the licensing stand-in refuses every key.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs 3 (main menu), 5 (settings dialog) and 7 (contents dialog): MainInterface with its dialogs, from the app's start.
+// The main menu, the settings dialog and the contents dialog: MainInterface with its dialogs, from the app's start.
 using System.Linq;
 using System.Text.RegularExpressions;
 using Prime31;

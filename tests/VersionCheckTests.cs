@@ -1,4 +1,4 @@
-// Job 17: VersionCheck reads http://publisher.example/VERSIONS/<name> through http_proxy (the stand-in server); the app
+// The update check: VersionCheck reads http://publisher.example/VERSIONS/<name> through http_proxy (the stand-in server); the app
 // start's test goes through its newer-on-server answer, this one through its failure branch.
 using System.Collections.Generic;
 using System.IO;
