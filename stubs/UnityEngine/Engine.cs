@@ -24,20 +24,17 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 	}
 
-	public enum KeyCode { None, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None, Escape = 27 }
 
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer }
-
 	public static class Application
 	{
 		public static bool isMobilePlatform { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string persistentDataPath { get { return Folder("PersistentData"); } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static void OpenURL(string url) { Console.WriteLine("[open url] " + url); }
@@ -51,11 +48,10 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+		public int width, height;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{
@@ -63,7 +59,6 @@ namespace UnityEngine
 		public static int height { get; private set; }
 		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static void SetResolution(int w, int h, bool full)
 		{
 			width = w; height = h; fullScreen = full;
@@ -92,11 +87,10 @@ namespace UnityEngine
 	{
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
 	}
 
 	/// <summary>A GET over HTTP that honours the http_proxy setting; yield it in a coroutine to wait.</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
@@ -126,7 +120,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public void Dispose() { }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? string.Empty); }
 	}
 
@@ -143,9 +136,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		float startTime = -1;
-		public bool isPlaying { get { return startTime >= 0 && (loop || clip == null || Time.time - startTime < clip.length); } }
+		public bool isPlaying { get { return startTime >= 0 && (clip == null || Time.time - startTime < clip.length); } }
 		public void Play()
 		{
 			startTime = Time.time;
@@ -160,10 +152,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public string currentState;
 		public void Play(string stateName, int layer = -1)
 		{
-			currentState = stateName;
 			Console.WriteLine("[animation] " + name + ": " + stateName);
 		}
 	}
@@ -176,8 +166,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = "sprite" }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = "sprite" }; }
 	}
 
 	public class SpriteRenderer : Behaviour
@@ -199,22 +188,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays on wake for main.duration seconds, then is no longer alive.</summary>
+	/// <summary>Plays on wake for duration seconds, then is no longer alive.</summary>
 	public class ParticleSystem : Component
 	{
-		public struct MainModule
-		{
-			internal ParticleSystem system;
-			public float duration { get { return system.duration; } set { system.duration = value; } }
-		}
 		float duration = 1f, startTime;
-		bool playing;
-		public MainModule main { get { return new MainModule { system = this }; } }
-		public bool isPlaying { get { return playing && Time.time - startTime < duration; } }
-		public bool IsAlive() { return isPlaying; }
-		public void Play() { playing = true; startTime = Time.time; }
-		public void Stop() { playing = false; }
-		void Awake() { Play(); }
+		public bool IsAlive() { return Time.time - startTime < duration; }
+		void Awake() { startTime = Time.time; }
 	}
 
 	public class Canvas : Behaviour { }
@@ -222,7 +201,5 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float aspect = 16f / 9f;
-		public float orthographicSize = 5f;
-		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 	}
 }

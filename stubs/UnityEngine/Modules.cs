@@ -10,14 +10,11 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
 	}
 
@@ -25,8 +22,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
 	}
 }
@@ -38,7 +33,7 @@ namespace UnityEngine.SceneManagement
 		public string name { get; internal set; }
 	}
 
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public static class SceneManager
 	{
@@ -64,14 +59,9 @@ namespace UnityEngine.UI
 	public class Text : Behaviour
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
 	}
 
-	public class Image : Behaviour
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-	}
+	public class Image : Behaviour { }
 
 	public class InputField : Selectable { public string text = string.Empty; }
 
@@ -79,12 +69,11 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue = 0f, maxValue = 1f;
 		float current;
 		public float value
 		{
 			get { return current; }
-			set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+			set { float v = Mathf.Clamp01(value); if (v == current) return; current = v; onValueChanged.Invoke(v); }
 		}
 	}
 
@@ -105,7 +94,6 @@ namespace UnityEngine.UI
 		int current;
 		public int value { get { return current; } set { if (current == value) return; current = value; onValueChanged.Invoke(value); } }
 		public void AddOptions(List<string> texts) { options.AddRange(texts.Select(t => new OptionData(t))); }
-		public void ClearOptions() { options.Clear(); }
 	}
 }
 
@@ -146,7 +134,6 @@ namespace UnityEngine.Video
 			startTime = Time.time;
 			Console.WriteLine("[movie] play " + url);
 		}
-		public void Pause() { isPlaying = false; }
 		public void Stop() { isPlaying = false; }
 
 		void Update()

@@ -51,7 +51,6 @@ namespace UnityEngine
 		internal bool active = true, asset, kept;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -84,18 +83,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (c is T t && !c.destroyed) return t;
 			return null;
 		}
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T found = GetComponent<T>();
-			for (int i = 0; found == null && i < transform.childCount; i++)
-				if (transform.GetChild(i).gameObject.activeInHierarchy) found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-			return found;
-		}
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Host.objects) if (g.name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -106,7 +93,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component
@@ -120,8 +106,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timer { owner = this, method = methodName, due = Time.time + time }); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(t => t.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -136,7 +120,6 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string n) { return children.Find(c => c.name == n); }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public Vector3 position
@@ -194,5 +177,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 }
